@@ -33,11 +33,10 @@ namespace Npgsql
                     }
                     return Query(query.Query);
                 case DbInsertCommandTree insert:
-                    return "INSERT INTO " + Target(insert.Target) + (insert.SetClauses.Count == 0
-                        ? " DEFAULT VALUES"
-                        : " (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(s => Column(s.Property))) +
-                          ") VALUES (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(s => Scalar(s.Value))) + ")")
-                        + Returning(insert.Returning);
+                    return "INSERT INTO " + Target(insert.Target) +
+                           " (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(s => Column(s.Property))) +
+                           ") VALUES (" + string.Join(", ", insert.SetClauses.Cast<DbSetClause>().Select(s => Scalar(s.Value))) + ")" +
+                           Returning(insert.Returning);
                 case DbUpdateCommandTree update:
                     return "UPDATE " + Target(update.Target) + " SET " +
                            string.Join(", ", update.SetClauses.Cast<DbSetClause>().Select(s => Column(s.Property) + " = " + Scalar(s.Value))) +
