@@ -29,7 +29,7 @@ namespace QuabeNia.QuizEngine.Model
                        (_quizOptionTypePredefined =
                         new QuizOptionType()
                             {
-                                IdQuizOptionType = 1,
+                                IdQuizOptionType = (int)QuizOptionTypeEnum.Predefined,
                                 Text = "Предопределённый"
                             }));
             }
@@ -47,7 +47,7 @@ namespace QuabeNia.QuizEngine.Model
                        (_quizOptionTypeCustom =
                         new QuizOptionType()
                             {
-                                IdQuizOptionType = 2,
+                                IdQuizOptionType = (int)QuizOptionTypeEnum.Custom,
                                 Text = "Пользовательский"
                             }));
             }

@@ -28,7 +28,7 @@ namespace QuabeNia.QuizEngine.Model
                        (_quizQuestionTypeOneAnswer =
                         new QuizQuestionType()
                             {
-                                IdQuizQuestionType = 1,
+                                IdQuizQuestionType = (int)QuizQuestionTypeEnum.OneAnswer,
                                 Text = "Один ответ"
                             }));
             }
@@ -46,7 +46,7 @@ namespace QuabeNia.QuizEngine.Model
                        (_quizQuestionTypeMultipleAnswer =
                         new QuizQuestionType()
                             {
-                                IdQuizQuestionType = 2,
+                                IdQuizQuestionType = (int)QuizQuestionTypeEnum.MultipleAnswer,
                                 Text = "Несколько ответов"
                             }));
             }
