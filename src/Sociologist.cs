@@ -23,9 +23,9 @@ namespace QuabeNia.QuizEngine
         private int _questionIndex;
 
         /// <summary>
-        /// Get current question
+        /// Get question by index
         /// </summary>
-        /// <returns>Current question</returns>
+        /// <returns>Question at index</returns>
         private QuizQuestion GetQuestionByIndex(int index)
         {
             // Any index at or past the end yields null rather than throwing, so callers see null

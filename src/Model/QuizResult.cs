@@ -24,7 +24,7 @@ namespace QuabeNia.QuizEngine.Model
         public long IdQuizResult { get; set; }
 
         /// <summary>
-        /// Corresponded QuizQuestion id
+        /// Corresponded Quiz id
         /// </summary>
         [ForeignKey("Quiz")]
         [Required]
@@ -32,7 +32,7 @@ namespace QuabeNia.QuizEngine.Model
 
 
         /// <summary>
-        /// Corresponded QuizQuestion
+        /// Corresponded Quiz
         /// </summary>
         public Quiz Quiz { get; set; }
 
